@@ -1,0 +1,75 @@
+using System.Collections; 
+using System.Collections.Generic; 
+using UnityEngine; 
+using UnityEngine.SceneManagement;
+
+
+public class TeleportZone : MonoBehaviour
+{
+    public Transform player; 
+    public Transform playerStartPos;
+    private string loadingSceneName = "LoadingScene";
+    public MapManager mapManager; 
+    [Header("ゴール画面シーン名")]
+    public string goalSceneName = "GoalScene"; 
+
+    public SignUIManager signUIManager;
+
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (!other.CompareTag("Player"))
+            return;
+
+        StartCoroutine(HandleTeleport());
+    }
+
+    IEnumerator HandleTeleport()
+    {
+        yield return SceneManager.LoadSceneAsync(loadingSceneName, LoadSceneMode.Additive);
+        yield return new WaitForSeconds(3f);
+        //正解・不正解の判定
+        if (mapManager.IsCurrentMapNormal())
+        {
+            // 正解の場合：看板を増やす
+            signUIManager.IncrementSign();
+            if (signUIManager.CurrentNumber >= 8)
+            {
+                SceneManager.LoadScene(goalSceneName);
+                yield break; 
+            }
+        }
+        else
+        {
+            // 不正解の場合：看板をリセット
+            signUIManager.ResetSign();
+        }
+
+        mapManager.SwitchMap();
+
+        //プレイヤー位置をリセット
+        player.position = playerStartPos.position;
+        SceneManager.UnloadSceneAsync(loadingSceneName);
+    }
+
+    IEnumerator LoadGameScene()
+    {
+        // プレイヤーの操作を無効化
+        player.GetComponent<TokoMove>().SetCanMove(false);
+
+        AsyncOperation asyncLoad = SceneManager.LoadSceneAsync("GameScene");
+        asyncLoad.allowSceneActivation = false;
+
+        while (!asyncLoad.isDone)
+        {
+            if (asyncLoad.progress >= 0.9f)
+            {
+                asyncLoad.allowSceneActivation = true;
+            }
+            yield return null;
+        }
+
+        // 操作を復帰（必要なら）
+        player.GetComponent<TokoMove>().SetCanMove(true);
+        player.GetComponent<TokoMove>().FaceRight();
+    }
+}
