@@ -27,6 +27,16 @@ public class GameTests
     }
 
     [Fact]
+    public void ControlOffStopsThePlayerUntilItIsOnAgain()
+    {
+        scene.Run(". 0.1");
+        scene.player.GetComponent<TokoMove>().SetCanMove(false);
+        Assert.StartsWith("x 0.00 right standing", scene.Run("d 1"));
+        scene.player.GetComponent<TokoMove>().SetCanMove(true);
+        Assert.StartsWith("x 4.90 right walking", scene.Run("d 1"));
+    }
+
+    [Fact]
     public void CameraFollowsThePlayerButNotBelowZero()
     {
         scene.player.transform.position = new Vector3(3, 2, 0);

@@ -33,7 +33,7 @@ public class TokoMove : MonoBehaviour
 
     void Update()
     {
-        moveInput = Input.GetAxisRaw("Horizontal");
+        moveInput = canMove ? Input.GetAxisRaw("Horizontal") : 0;
 
         // アニメーション切り替え
         animator.SetBool("isWalking", moveInput != 0);
