@@ -71,6 +71,7 @@ public class GameScene
         startPos = new GameObject("PlayerStartPos").transform;
         Exit<TeleportZone>(10);
         Exit<TeleportZoneBack>(-5);
+        Engine.Step(); // 読み込んだ時の最初のフレーム
     }
 
     public void Play(TextReader input, TextWriter output)
@@ -91,7 +92,7 @@ public class GameScene
             return "d N, a N or . N";
         }
         Input.axes["Horizontal"] = words[0] == "d" ? 1 : words[0] == "a" ? -1 : 0;
-        int heard = player.GetComponent<AudioSource>()?.played.Count ?? 0;
+        int heard = player.GetComponent<AudioSource>().played.Count;
         for (int i = 0; i < Math.Round(seconds / Time.deltaTime) && !SceneManager.loadedSceneNames.Contains("GoalScene"); i++)
         {
             Engine.Step();

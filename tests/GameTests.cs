@@ -29,7 +29,6 @@ public class GameTests
     [Fact]
     public void ControlOffStopsThePlayerUntilItIsOnAgain()
     {
-        scene.Run(". 0.1");
         scene.player.GetComponent<TokoMove>().SetCanMove(false);
         Assert.StartsWith("x 0.00 right standing", scene.Run("d 1"));
         scene.player.GetComponent<TokoMove>().SetCanMove(true);
@@ -48,7 +47,6 @@ public class GameTests
     [Fact]
     public void MapsShowNormalFirstThenAnomalyByProbability()
     {
-        scene.Run(". 0.1");
         Assert.Equal(new[] { true, false, false }, scene.maps.Select(m => m.activeSelf));
         scene.mapManager.anomalyProbability = 1;
         Assert.False(scene.mapManager.SwitchMap());
@@ -63,7 +61,6 @@ public class GameTests
     [Fact]
     public void SignsShowTheCountOnEverySign()
     {
-        scene.Run(". 0.1");
         Assert.Equal("0", Signs);
         Count(1);
         Assert.Equal("1 1 1", Signs);
@@ -99,7 +96,6 @@ public class GameTests
     [Fact]
     public void BackExitCountsOnAnAnomalyAndResetsOnTheNormalMap()
     {
-        scene.Run(". 0.1");
         Count(1);
         scene.Run("a 1.5");
         Assert.Matches("^x 0.00 .* signs 0 \\| GameScene \\|", scene.Run(". 3"));
