@@ -79,6 +79,12 @@ public class GameTests
         Assert.Equal("1 1 1", Signs);
         scene.Run("d 2");
         Assert.Contains("signs 0", scene.Run(". 3"));
+        // 待ち時間中に入り直しても判定は一回だけ
+        scene.mapManager.anomalyProbability = 0;
+        scene.Run("d 2");
+        scene.Run("d 1");
+        scene.Run("a 1");
+        Assert.Contains("NormalMap | signs 0", scene.Run(". 3"));
     }
 
     [Fact]
@@ -103,6 +109,12 @@ public class GameTests
         scene.mapManager.SwitchMap();
         scene.Run("a 1.5");
         Assert.Matches("^x 0.00 .* signs 1 \\| GameScene \\|", scene.Run(". 3"));
+        scene.Run("a 1.5");
+        scene.Run("d 0.5");
+        Assert.Contains("signs 2", scene.Run(". 3"));
+        Count(5);
+        scene.Run("a 1.5");
+        Assert.EndsWith("| GoalScene | footsteps 0", scene.Run(". 3"));
     }
 
     [Fact]

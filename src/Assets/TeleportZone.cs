@@ -9,6 +9,7 @@ public class TeleportZone : MonoBehaviour
     public Transform player; 
     public Transform playerStartPos;
     private string loadingSceneName = "LoadingScene";
+    private bool isTeleporting; // 待ち時間中の再進入で二重に判定しない
     public MapManager mapManager; 
     [Header("ゴール画面シーン名")]
     public string goalSceneName = "GoalScene"; 
@@ -17,9 +18,10 @@ public class TeleportZone : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (!other.CompareTag("Player"))
+        if (!other.CompareTag("Player") || isTeleporting)
             return;
 
+        isTeleporting = true;
         StartCoroutine(HandleTeleport());
     }
 
@@ -48,6 +50,7 @@ public class TeleportZone : MonoBehaviour
 
         //プレイヤー位置をリセット
         player.position = playerStartPos.position;
+        isTeleporting = false;
         SceneManager.UnloadSceneAsync(loadingSceneName);
     }
 

@@ -9,14 +9,16 @@ public class TeleportZoneBack : MonoBehaviour
     public Transform player; 
     public Transform playerStartPos;
     private string loadingSceneName = "LoadingScene";
+    private bool isTeleporting; // 待ち時間中の再進入で二重に判定しない
     public MapManager mapManager; 
     public SignUIManager signUIManager; 
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (!other.CompareTag("Player"))
+        if (!other.CompareTag("Player") || isTeleporting)
             return;
 
+        isTeleporting = true;
         StartCoroutine(HandleTeleportBack());
     }
 
@@ -34,11 +36,17 @@ public class TeleportZoneBack : MonoBehaviour
         {
             // 不正解の場合：看板を増やす
             signUIManager.IncrementSign();
+            if (signUIManager.CurrentNumber >= 8)
+            {
+                SceneManager.LoadScene("GoalScene");
+                yield break;
+            }
         }
 
         mapManager.SwitchMap();
 
         player.position = playerStartPos.position;
+        isTeleporting = false;
 
         yield return SceneManager.UnloadSceneAsync(loadingSceneName);
     }
